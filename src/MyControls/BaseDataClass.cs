@@ -738,9 +738,7 @@ namespace MyControls
                     parameter.Size = StringHelper.GetIntegerParamValue(obj, "Size");
                     parameter.SourceColumn = StringHelper.GetStringParamValue(obj, "SourceColumn");
                     parameter.SourceColumnNullMapping = StringHelper.GetBooleanParamValue(obj, "SourceColumnNullMapping");
-                    // The source version is read from the key "DataRowVersion", not
-                    // "SourceVersion".
-                    parameter.SourceVersion = StringHelper.GetIntegerParamValue(obj, "DataRowVersion");
+                    parameter.SourceVersion = StringHelper.GetIntegerParamValue(obj, "SourceVersion");
                     parameter.Value = StringHelper.GetParamValue(obj, "Value");
                     // IsPrimary, AutoIncrement and IgnoreParameter are not read, so they keep
                     // their constructor defaults.

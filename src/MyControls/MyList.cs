@@ -90,10 +90,10 @@ namespace MyControls
 				{
 					valueToFind = strValue;
 					boolResult = CompareValues(valueOfX, valueToFind, findrange);
-					if (boolResult && findrange == StringSearchOption.StartsWith)
+					if (boolResult)
 						break;
 				}
-				if (boolResult && findrange == StringSearchOption.StartsWith)
+				if (boolResult)
 					break;
 			}
 			return boolResult;
@@ -337,13 +337,19 @@ namespace MyControls
 					break;
 				case StringSearchOption.EndsWith:
 					if (valueOfX != null && ValueToFind != null)
-						if (valueOfX.ToString().IndexOf(ValueToFind.ToString(), StringComparison.InvariantCultureIgnoreCase) != -1)
+						if (valueOfX.ToString().EndsWith(ValueToFind.ToString(), StringComparison.InvariantCultureIgnoreCase))
 							return true;
 					return false;
 				case StringSearchOption.Contains:
-					return true;
+					if (valueOfX != null && ValueToFind != null)
+						if (valueOfX.ToString().IndexOf(ValueToFind.ToString(), StringComparison.InvariantCultureIgnoreCase) != -1)
+							return true;
+					return false;
 				case StringSearchOption.StartsWith:
-					return true;
+					if (valueOfX != null && ValueToFind != null)
+						if (valueOfX.ToString().StartsWith(ValueToFind.ToString(), StringComparison.InvariantCultureIgnoreCase))
+							return true;
+					return false;
 				default:
 					return false;
 			}

@@ -30,6 +30,28 @@ namespace MyControls.Tests
 		}
 
 		[Fact]
+		public void FindByContainsStartsWithAndEndsWith()
+		{
+			var list = People();
+			Assert.Empty(list.Find("Name", "zzz", StringSearchOption.Contains));
+			Assert.Equal("Veli", Assert.Single(list.Find("Name", "EL", StringSearchOption.Contains)).Name);
+			Assert.Equal(new[] { 1, 3 }, list.Find("Name", "a", StringSearchOption.StartsWith).ConvertAll(p => p.Id).ToArray());
+			Assert.Empty(list.Find("Name", "A", StringSearchOption.EndsWith));
+			Assert.Equal(new[] { 1, 2 }, list.Find("Name", "I", StringSearchOption.EndsWith).ConvertAll(p => p.Id).ToArray());
+		}
+
+		[Fact]
+		public void ContainsIsTrueOnceAnyItemMatches()
+		{
+			var list = People();
+			Assert.True(list.Contains("Name", "Ali"));
+			Assert.True(list.Contains("Name", "x,Veli"));
+			Assert.False(list.Contains("Name", "ali"));
+			Assert.True(list.Contains("Name", "zz,li", StringSearchOption.EndsWith));
+			Assert.False(list.Contains("", "Ali"));
+		}
+
+		[Fact]
 		public void FilterPagedViewKeepsOnePage()
 		{
 			var list = new MyList<int>();

@@ -83,6 +83,16 @@ namespace MyControls.Tests
 		}
 
 		[Fact]
+		public void ParameterSourceVersionSurvivesRebuild()
+		{
+			var ps = new MyDbParameterCollectionn();
+			ps.Add(new MyDbParameter("Id", 5) { SourceVersion = (int)System.Data.DataRowVersion.Original });
+			var back = new MyDbParameterCollectionn(SerializeManager.DeSerialize(SerializeManager.Serialize(ps), false));
+			Assert.Equal((int)System.Data.DataRowVersion.Original, back[0].SourceVersion);
+			Assert.Empty(new MyDbParameterCollectionn("x"));
+		}
+
+		[Fact]
 		public void JsonResponseDataPrefersObjData()
 		{
 			var r = new JsonResponseData(new Dictionary<string, object>() { { "objData", "o" }, { "data", "d" } });
