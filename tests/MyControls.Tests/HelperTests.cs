@@ -6,19 +6,6 @@ using Xunit;
 
 namespace MyControls.Tests
 {
-	public class Product : BaseDataClass
-	{
-		public double Price { get; set; }
-		public int Stock { get; set; }
-		public string Name { get; set; }
-		public override void databind(object objdata, string keyprefix)
-		{
-			SetPropertyValue(objdata, keyprefix, "Price", this);
-			SetPropertyValue(objdata, keyprefix, "Stock", this);
-			SetPropertyValue(objdata, keyprefix, "Ad", this, "Name");
-		}
-	}
-
 	public class HelperTests
 	{
 		[Fact]
@@ -128,13 +115,16 @@ namespace MyControls.Tests
 		[Fact]
 		public void DatabindSetsPropertiesFromDictionary()
 		{
-			var p = new Product();
-			p.databind(new Dictionary<string, object>() { { "p_Price", "12,5" }, { "p_Stock", "" }, { "p_Ad", "Kalem" } }, "p_");
-			Assert.Equal(12.5, p.Price);
-			Assert.Equal(0, p.Stock);
-			Assert.Equal("Kalem", p.Name);
-			p.databind(new Dictionary<string, object>(), "");
-			Assert.Equal("", p.Name);
+			var row = new Row();
+			var d = new Dictionary<string, object>() { { "p_Fiyat", "12,5" }, { "p_sira", "" }, { "p_Ad", "Kalem" }, { "p_Baslik", "Defter" } };
+			row.databind(d, "p_");
+			Assert.Equal(12.5, row.Fiyat);
+			Assert.Equal(0, row.sira);
+			Assert.Equal("Kalem", row.Ad);
+			SerializeManager.SetPropertyValue(d, "p_", "Baslik", row, "Ad", null);
+			Assert.Equal("Defter", row.Ad);
+			row.databind(new Dictionary<string, object>(), "");
+			Assert.Equal("", row.Ad);
 		}
 
 		[Fact]
