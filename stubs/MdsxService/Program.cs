@@ -51,7 +51,8 @@ static object Run(DbServiceData sd, string database)
 				dp.Size = -1;
 			cmd.Parameters.Add(dp);
 		}
-		switch (sd.actionname.ToLowerInvariant())
+		string action = sd.actionname.ToLowerInvariant();
+		switch (action)
 		{
 			case "getdata":
 			case "getlist":
@@ -66,7 +67,7 @@ static object Run(DbServiceData sd, string database)
 						rows.Add(row);
 					}
 				}
-				if (sd.actionname.ToLowerInvariant() == "getlist")
+				if (action == "getlist")
 					return rows;
 				return rows.Count > 0 ? rows[0] : null;
 			case "executescalar":
