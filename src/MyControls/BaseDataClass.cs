@@ -34,6 +34,7 @@ namespace MyControls
                                                             defaultValue);
 
         }
+        [NonSerialized]
         private MyHelperData _helper;
 
         [ScriptIgnore]

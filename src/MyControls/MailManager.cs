@@ -31,7 +31,7 @@ namespace MyControls
         /// </summary>
         public bool validateMail(string MailServer,string From, string ControlMail)
         {
-            if (MailServer.Length == 0 | MailServer.Length == 0)
+            if (MailServer.Length == 0 | From.Length == 0)
                 return false;
             // A CR or LF in any value would end an SMTP command early and start another, so such
             // input is refused.

@@ -130,14 +130,18 @@ namespace MyControls
 
 			if (StringHelper.NotNull(responsedata.data))
 			{
+				int _rowindex = -1;
 				foreach(object _obj in StringHelper.ToObjectArray(responsedata.data))
 				{
+					_rowindex++;
+					if (_rowindex < StartIndex || (Count > -1 && _rowindex >= Math.Max(StartIndex, 0) + Count))
+						continue;
 					_dbobject = Activator.CreateInstance(typeof(TData));
 
 					if (StringHelper.NotNull(_dbobject))
 					{
 						_dataobject = (BaseDataClass)_dbobject;
-						_dataobject.databind(_obj, "");
+						_dataobject.databind(_obj, keyprefix);
 						((IList)objlist).Add(_dataobject);
 					}
 				}

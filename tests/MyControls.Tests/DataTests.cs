@@ -51,6 +51,7 @@ namespace MyControls.Tests
 		}
 	}
 
+	[Serializable]
 	public class Row : BaseDataClass
 	{
 		public int Id { get; set; }
@@ -152,13 +153,24 @@ namespace MyControls.Tests
 		}
 
 		[Fact]
-		public void LoadListBindsEveryRow()
+		public void LoadListBindsTheRowsAsked()
 		{
 			db.dataparams.Clear();
 			db.CommandText = "SELECT * FROM t ORDER BY Id DESC";
 			MyList<Row> list = new MyList<Row>();
 			db.LoadList<Row>(list);
 			Assert.Equal("Silgi,Defter,Kalem", list.ToString("Ad"));
+			list.Clear();
+			db.LoadList<Row>(list, 1, 1);
+			Assert.Equal("Defter", list.ToString("Ad"));
+			list.Clear();
+			db.LoadList<Row>(list, -1, 2);
+			Assert.Equal("Silgi,Defter", list.ToString("Ad"));
+			list.Clear();
+			db.CommandText = "SELECT Id AS p_Id, Ad AS p_Ad FROM t ORDER BY Id";
+			db.LoadList<Row>(list, "p_");
+			Assert.Equal("1,2,3", list.ToString("Id"));
+			Assert.Equal("Kalem", list[0].Ad);
 		}
 
 		[Fact]

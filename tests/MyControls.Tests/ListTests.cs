@@ -114,6 +114,10 @@ namespace MyControls.Tests
 			Assert.Equal("Id", copy[0].ParameterName);
 			Assert.Equal(5, copy[0].Value);
 			Assert.True(copy[0].IsPrimary);
+			var rows = new MyList<Row>() { new Row() { Id = 7, Ad = "Kalem" } };
+			var rowcopy = new Row[1];
+			rows.CloneTo(ref rowcopy);
+			Assert.Equal("Kalem", rowcopy[0].Ad);
 		}
 
 		[Fact]

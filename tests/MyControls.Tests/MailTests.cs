@@ -29,8 +29,9 @@ namespace MyControls.Tests
 		}
 
 		[Fact]
-		public void ValidateMailFalseForUnknownDomainOrLineBreak()
+		public void ValidateMailFalseForUnknownDomainLineBreakOrNoFrom()
 		{
+			Assert.False(mail.validateMail("client.test", "", "postmaster@example.test"));
 			Assert.False(mail.validateMail("client.test", "a@client.test", "postmaster@unknown.test"));
 			Assert.False(mail.validateMail("client.test\r\nRSET", "a@client.test", "postmaster@example.test"));
 			Assert.False(mail.validateMail("client.test", "a@client.test", "postmaster@example.test\n"));
