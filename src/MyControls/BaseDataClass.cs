@@ -390,7 +390,7 @@ namespace MyControls
             // Decimal is mapped to Double, so very precise decimal values may lose digits when
             // sent.
             if (value is DateTime)
-                this.DbType = (int)System.Data.DbType.Date;
+                this.DbType = (int)System.Data.DbType.DateTime;
             else if (value is string)
                 this.DbType = (int)System.Data.DbType.String;
             else if (value is int)
@@ -694,7 +694,7 @@ namespace MyControls
                         else if (dbParameter.Value is Int32 || dbParameter.Value is int)
                             dbParameter.DbType = System.Data.DbType.Int32;
                         else if (dbParameter.Value is DateTime)
-                            dbParameter.DbType = System.Data.DbType.Date;
+                            dbParameter.DbType = System.Data.DbType.DateTime;
                         else
                             dbParameter.DbType = System.Data.DbType.String;
                         break;

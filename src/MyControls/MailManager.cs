@@ -51,7 +51,7 @@ namespace MyControls
                 return false;
             sLocalDNS = MailServer;
             sFrom = "<" + From + ">";
-            TcpClient oTcpClient = new TcpClient();
+            using TcpClient oTcpClient = new TcpClient();
             //TALK TO DESTINATION MAIL SERVER
             try
             {
@@ -105,7 +105,7 @@ namespace MyControls
             // read.
             int iBytesRead = oStream.Read(bResult, 0, 1024);
             if (iBytesRead > 0)
-                sResult = System.Text.Encoding.ASCII.GetString(bResult, 0, 1024);
+                sResult = System.Text.Encoding.ASCII.GetString(bResult, 0, iBytesRead);
             return sResult;
         }
         private string SendData(ref NetworkStream oStream, string sToSend)
@@ -161,10 +161,9 @@ namespace MyControls
             oInfo.RedirectStandardOutput = true;
             oInfo.FileName = "nslookup";
             oInfo.Arguments = "-type=MX " + sDomain.Trim().ToUpper();
-            Process p = null;
             // Runs the external nslookup tool. If it can't be started, Process.Start throws, and
             // validateMail does not catch this.
-            p = Process.Start(oInfo);
+            using Process p = Process.Start(oInfo);
             StreamReader srOutput = null;
             srOutput = p.StandardOutput;
 
@@ -187,7 +186,7 @@ namespace MyControls
 
             //Read the output until there is no more output
 
-            while (srOutput.Peek() > -1)
+            while (!srOutput.EndOfStream)
             {
                 //Get the line from the output stream
                 strOutputLine = srOutput.ReadLine();

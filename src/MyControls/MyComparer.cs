@@ -37,10 +37,9 @@ namespace MyControls
 			foreach (string columnItem in OrderBy.Split(','))
 			{
 				arr.Clear();
-				// Tokens are split on single spaces. DESC is recognised only when there are
-				// exactly two tokens and the second is upper-case "DESC". Lower-case "desc" or a
-				// double space sorts ascending.
-				arr.AddRange(columnItem.Trim().Split(' '));
+				// Tokens are split on spaces. DESC, in any letter case, is recognised only when
+				// there are exactly two tokens.
+				arr.AddRange(Regex.Split(columnItem.Trim(), " +"));
 				propName = arr[0];
 				// A qualified name like "t.Name" keeps only the part after the last dot.
 				if ((propName.IndexOf(".") != -1))
@@ -49,7 +48,7 @@ namespace MyControls
 				}
 				sortDirection = ListSortDirection.Ascending;
 
-				if ((arr.Count == 2 && (arr[1]) == "DESC"))
+				if ((arr.Count == 2 && string.Equals(arr[1], "DESC", StringComparison.OrdinalIgnoreCase)))
 				{
 					sortDirection = ListSortDirection.Descending;
 				}
@@ -70,8 +69,8 @@ namespace MyControls
 		}
 		/// <summary>
 		/// Compares on key ListIndex and moves on to the next key only on a tie. A value that is
-		/// not IComparable makes the cast throw. When either value fails NotNull, this key counts
-		/// as equal. Values of different types may throw from CompareTo.
+		/// not IComparable makes the cast throw. A null value sorts before any other value (after
+		/// it when descending). Values of different types may throw from CompareTo.
 		/// </summary>
 		private int InnerCompare(int ListIndex,T x, T y)
 		{
@@ -99,6 +98,10 @@ namespace MyControls
 				 {
 					 returnValue = valueOfXComparable.CompareTo(valueOfYComparable);
 				 }
+			 }
+			 else if (StringHelper.NotNull(valueOfXComparable) || StringHelper.NotNull(valueOfYComparable))
+			 {
+				 returnValue = StringHelper.NotNull(valueOfXComparable) == (listSortDirection == ListSortDirection.Descending) ? -1 : 1;
 			 }
 			 if (returnValue == 0 && ListIndex < PropertyNameListCount - 1)
 			 {

@@ -166,11 +166,12 @@ namespace MyControls
 				return false;
 			if (ItemIndex == 0)
 			{
-				ItemIndex += 1;
+				ItemIndex = 1 % this.Count;
 				return true;
 			}
 			else
 			{
+				ItemIndex = (ItemIndex + 1) % this.Count;
 				return false;
 			}
 		}

@@ -15,7 +15,7 @@ namespace MyControls
 		private static DESCryptoServiceProvider cryptoProvider;
 		public static string HMACSHA256(string message, string secret)
 		{
-			ASCIIEncoding encoding = new ASCIIEncoding();
+			UTF8Encoding encoding = new UTF8Encoding();
 			byte[] keyByte = encoding.GetBytes(secret);
 			byte[] messageBytes = encoding.GetBytes(message);
 			HMACSHA256 hMACSHA256 = new HMACSHA256(keyByte);
@@ -299,7 +299,7 @@ namespace MyControls
 					res2 += int.Parse(c.ToString());
 				}
 
-				result = (((res + res2) % 10 == 0));
+				result = (arrLen > 0 && (res + res2) % 10 == 0);
 			}
 			catch (Exception ex)
 			{

@@ -210,7 +210,7 @@ namespace MyControls
 
 		private string UploadString(DbServiceData sd)
 		{
-			WebClient _wc = new WebClient();
+			using WebClient _wc = new WebClient();
 			JsonResponseData data = new JsonResponseData();
 			data.serialize = true;
 			data.userName = ServiceUserName;

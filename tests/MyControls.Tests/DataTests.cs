@@ -292,6 +292,8 @@ namespace MyControls.Tests
 			Assert.Equal(DBNull.Value, get(new MyDbParameter("a", DateTime.MinValue)).Value);
 			Assert.Equal(DBNull.Value, get(new MyDbParameter("a", DbType.DateTime, DateTime.MinValue.AddHours(5))).Value);
 			Assert.Equal(new DateTime(2024, 5, 6, 10, 15, 30), get(new MyDbParameter("a", new DateTime(2024, 5, 6, 10, 15, 30, 456))).Value);
+			Assert.Equal(DbType.DateTime, get(new MyDbParameter("a", new DateTime(2024, 5, 6, 10, 15, 30))).DbType);
+			Assert.Equal(DbType.DateTime, get(new MyDbParameter("a", DbType.Object, new DateTime(2024, 5, 6, 10, 15, 30))).DbType);
 			Assert.Equal(DbType.Int32, get(new MyDbParameter("a", DbType.Object, 5)).DbType);
 			Assert.Equal(DbType.Double, get(new MyDbParameter("a", DbType.Object, 2.5)).DbType);
 			Assert.Equal(DbType.String, get(new MyDbParameter("a", DbType.Object, true)).DbType);

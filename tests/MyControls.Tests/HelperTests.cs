@@ -81,6 +81,7 @@ namespace MyControls.Tests
 		{
 			const string msg = "The quick brown fox jumps over the lazy dog";
 			Assert.Equal("f7bc83f430538424b13298e6aa6fb143ef4d59a14946175997479dbc2d1a3cd8", MySecurity.HMACSHA256(msg, "key"));
+			Assert.Equal("b25306ff69aaad3137810ecd5630d75bdf25fb082a2f78c59c79374a74a523d7", MySecurity.HMACSHA256("Uçak", "anahtar"));
 			Assert.Equal("80070713463e7749b90c2dc24911e275", MySecurity.EncryptMd5(msg, "key"));
 		}
 
@@ -110,6 +111,7 @@ namespace MyControls.Tests
 			Assert.True(MySecurity.ValidateCreditCardNumber("4111111111111111"));
 			Assert.False(MySecurity.ValidateCreditCardNumber("4111111111111112"));
 			Assert.False(MySecurity.ValidateCreditCardNumber("4111-1111"));
+			Assert.False(MySecurity.ValidateCreditCardNumber(""));
 		}
 
 		[Fact]

@@ -98,8 +98,11 @@ namespace MyControls.Tests
 			foreach (var p in list)
 				last.Add(list.IsLastItem(p));
 			Assert.Equal(new[] { false, false, true }, last.ToArray());
-			Assert.True(list.IsFirstItem(list[0]));
-			Assert.False(list.IsFirstItem(list[1]));
+			var first = new List<bool>();
+			for (int pass = 0; pass < 2; pass++)
+				foreach (var p in list)
+					first.Add(list.IsFirstItem(p));
+			Assert.Equal(new[] { true, false, false, true, false, false }, first.ToArray());
 			Assert.Null(list[7]);
 		}
 
@@ -137,7 +140,12 @@ namespace MyControls.Tests
 			list.Sort("ORDER BY t.Name DESC, Id");
 			Assert.Equal(new[] { 2, 3, 0, 1 }, list.ConvertAll(p => p.Id).ToArray());
 			list.Sort("Name desc");
-			Assert.Equal("Ali", list[0].Name);
+			Assert.Equal("Veli", list[0].Name);
+			var withNull = new MyList<Person>() { new Person() { Name = "Veli" }, new Person(), new Person() { Name = "Ali" } };
+			withNull.Sort("Name");
+			Assert.Equal(new[] { null, "Ali", "Veli" }, withNull.ConvertAll(p => p.Name).ToArray());
+			withNull.Sort("Name DESC");
+			Assert.Equal(new[] { "Veli", "Ali", null }, withNull.ConvertAll(p => p.Name).ToArray());
 			Assert.Throws<System.Exception>(() => new MyComparer<Person>("  "));
 		}
 
