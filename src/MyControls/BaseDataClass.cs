@@ -376,9 +376,8 @@ namespace MyControls
             this._ParameterName = string.Empty;
             this._SourceColumn = string.Empty;
 
-            // New parameters start with IgnoreParameter set to 1; this class never reads that
-            // value, so its meaning lies with the callers.
-            this._IgnoreParameter = 1;
+            // New parameters start with IgnoreParameter None, so inserts and updates include them.
+            this._IgnoreParameter = DbParameterIgnore.None;
             this._DbType = (int)System.Data.DbType.Object;
 
             _Direction = (int)System.Data.ParameterDirection.Input;//1

@@ -65,7 +65,7 @@ namespace MyControls
 		}
 		public bool Contains(string PropertyName, string ValuesToFind)
 		{
-			return this.Contains(PropertyName, ValuesToFind, 0);
+			return this.Contains(PropertyName, ValuesToFind, StringSearchOption.Equal);
 		}
 
 		/// <summary>

@@ -188,15 +188,15 @@ namespace MyControls
 
 			switch (Behavior)
 			{
-				case 1:
-					CommandText = GetInsertCommandText(TableName, _InnerParameters); ;
+				case DbCommandBehavior.Insert:
+					CommandText = GetInsertCommandText(TableName, _InnerParameters);
 					break;
 
-				case 2:
+				case DbCommandBehavior.Update:
 					CommandText = GetUpdateCommandText(TableName, _InnerParameters);
 					break;
 
-				case 3:
+				case DbCommandBehavior.Delete:
 					CommandText = GetDeleteCommandText(TableName, _InnerParameters);
 					break;
 
@@ -417,7 +417,7 @@ namespace MyControls
 
 			foreach (MyDbParameter param in dataparams)
 			{
-				if (!param.IsPrimary && !(param.IgnoreParameter == 4) && !(param.IgnoreParameter == 2))
+				if (!param.IsPrimary && !(param.IgnoreParameter == DbParameterIgnore.Update) && !(param.IgnoreParameter == DbParameterIgnore.All))
 				{
 					_sbUpdate.AppendFormat("{0}=@{0},", param.ParameterName);
 					InnerParameters.Add(param);
@@ -441,7 +441,7 @@ namespace MyControls
 
 			foreach (MyDbParameter param in dataparams)
 			{
-				if (!param.AutoIncrement && !(param.IgnoreParameter == 3) && !(param.IgnoreParameter == 2))
+				if (!param.AutoIncrement && !(param.IgnoreParameter == DbParameterIgnore.Insert) && !(param.IgnoreParameter == DbParameterIgnore.All))
 				{
 					_sbInsertFields.AppendFormat("{0},", param.ParameterName);
 					_sbInsertParameters.AppendFormat("@{0},", param.ParameterName);
