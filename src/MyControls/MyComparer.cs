@@ -59,13 +59,13 @@ namespace MyControls
 			PropertyNameListCount = PropertyNameList.Count;
 		}
 
-        public int Compare1(T x, T  y)
+        public int Compare(T x, T  y)
         {
             return InnerCompare(0, x, y);
         }
 		int System.Collections.Generic.IComparer<T>.Compare(T x, T y)
 		{
-            return Compare1(x, y);
+            return Compare(x, y);
 		}
 		/// <summary>
 		/// Compares on key ListIndex and moves on to the next key only on a tie. A value that is

@@ -71,7 +71,7 @@ namespace MyControls
 		/// <summary>
 		/// An empty property name or empty value list gives false. Values are split on ','.
 		/// </summary>
-		public bool Contains(string PropertyName, string ValuesToFind, int findrange)
+		public bool Contains(string PropertyName, string ValuesToFind, int compareType)
 		{
 			if (string.IsNullOrEmpty(PropertyName))
 				return false;
@@ -89,7 +89,7 @@ namespace MyControls
 				foreach (var strValue in ValuesToFind.Split(','))
 				{
 					valueToFind = strValue;
-					boolResult = CompareValues(valueOfX, valueToFind, findrange);
+					boolResult = CompareValues(valueOfX, valueToFind, compareType);
 					if (boolResult)
 						break;
 				}
@@ -326,9 +326,9 @@ namespace MyControls
 			return this.FindValues(PropertyName, ValuesToFind, StringSearchOption.Equal);
 		}
 
-		private bool CompareValues(object valueOfX, object ValueToFind, int findrange)
+		private bool CompareValues(object valueOfX, object ValueToFind, int compareType)
 		{
-			switch (findrange)
+			switch (compareType)
 			{
 				case StringSearchOption.Equal:
 					// Uses object.Equals, so the property type must match. An int property never

@@ -262,32 +262,32 @@ namespace MyControls
 			try
 			{
 				char c = ((char)0);
-				var ArrayList1 = new System.Collections.ArrayList();
+				var doubledDigits = new System.Collections.ArrayList();
 				int arrLen = strCard.Length;
 				for (int i = arrLen - 2; i >= 0; i += -2)
 				{
 					c = strCard.ToCharArray()[i];
-					ArrayList1.Add(int.Parse(c.ToString()) * 2);
+					doubledDigits.Add(int.Parse(c.ToString()) * 2);
 				}
 
 				int res = 0;
-				for (int i = 0; i <= ArrayList1.Count - 1; i++)
+				for (int i = 0; i <= doubledDigits.Count - 1; i++)
 				{
 					int unit = 0;
-					if (Convert.ToInt32(ArrayList1[i]) > 9)
+					if (Convert.ToInt32(doubledDigits[i]) > 9)
 					{
-						int ix = Convert.ToInt32(ArrayList1[i]);
+						int ix = Convert.ToInt32(doubledDigits[i]);
 						int ln = ix.ToString().Length;
 						for (int j = 0; j < ln; j++)
 						{
-							ix = Convert.ToInt32(ArrayList1[i]);
+							ix = Convert.ToInt32(doubledDigits[i]);
 							c = ix.ToString().ToCharArray()[j];
 							unit += int.Parse(c.ToString());
 						}
 					}
 					else
 					{
-						unit = Convert.ToInt32(ArrayList1[i]);
+						unit = Convert.ToInt32(doubledDigits[i]);
 					}
 					res += unit;
 				}

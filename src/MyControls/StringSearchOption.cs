@@ -1,7 +1,7 @@
 namespace MyControls
 {
 	/// <summary>
-	/// Integer codes passed as compareType or findrange to MyList searches.
+	/// Integer codes passed as compareType to MyList searches.
 	/// </summary>
 	public class StringSearchOption
 	{
