@@ -110,7 +110,6 @@ namespace MyControls
         }
         private string SendData(ref NetworkStream oStream, string sToSend)
         {
-            string sResult = null;
             //MAKE SURE THEY WANT TO SEND ... BUT DON'T JUST 
             //RETURN, BECAUSE THAT WOULD INDICATE FALSE TO CALLER
             if (sToSend != null)
@@ -120,8 +119,7 @@ namespace MyControls
                 oStream.Write(bSend, 0, bSend.Length);
             }
             //GET SERVER RESPONSE
-            sResult = GetData(ref oStream);
-            return sResult;
+            return GetData(ref oStream);
         }
         /// <summary>
         /// SMTP replies starting with 1 or 2 count as success, and 3, 4 or 5 as failure. A reply
@@ -145,9 +143,7 @@ namespace MyControls
         }
         private string TalkToServer(NetworkStream oStream, string sToSend)
         {
-            string sResult = null;
-            sResult = SendData(ref oStream, sToSend);
-            return sResult;
+            return SendData(ref oStream, sToSend);
         }
         private string NSLookup(string sDomain)
         {
@@ -164,8 +160,7 @@ namespace MyControls
             // Runs the external nslookup tool. If it can't be started, Process.Start throws, and
             // validateMail does not catch this.
             using Process p = Process.Start(oInfo);
-            StreamReader srOutput = null;
-            srOutput = p.StandardOutput;
+            StreamReader srOutput = p.StandardOutput;
 
             //Create a regular expression to parse the
 
@@ -209,19 +204,15 @@ namespace MyControls
         {
             if (string.IsNullOrEmpty(mailAdress) || mailAdress.IndexOf("@") == -1)
                 return string.Empty;
-            string sResult = null;
             // Text before the first '@'.
-            sResult = mailAdress.Split("@".ToCharArray())[0];
-            return sResult;
+            return mailAdress.Split("@".ToCharArray())[0];
         }
         public string GetDomainName(string mailAdress)
         {
             if (string.IsNullOrEmpty(mailAdress) || mailAdress.IndexOf("@") == -1)
                 return string.Empty;
-            string sResult = null;
             // Text between the first and any second '@'.
-            sResult = mailAdress.Split(Convert.ToChar("@"))[1];
-            return sResult;
+            return mailAdress.Split(Convert.ToChar("@"))[1];
         }
         public string GetSmtpHostName(string mailAdress)
         {

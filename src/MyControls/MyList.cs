@@ -385,8 +385,7 @@ namespace MyControls
 		}
         public ItemList GetItemList(string TextField, string ValueField)
         {
-			var l = ItemList.ConvertToItemList(this, TextField, ValueField,null);
-			return l;
+			return ItemList.ConvertToItemList(this, TextField, ValueField,null);
         }
 
 		private T Converter(object value)

@@ -25,20 +25,12 @@ namespace MyControls
 
 		public static string EncryptMd5(string stringtoencrypt, string key)
 		{
-			string message = null;
-			string keyString = null;
-			keyString = key;
-
-			message = stringtoencrypt;
-
 			UTF8Encoding encoding = new UTF8Encoding();
-			byte[] keyByte = encoding.GetBytes(keyString);
+			byte[] keyByte = encoding.GetBytes(key);
 			HMACMD5 hmacmd5 = new HMACMD5(keyByte);
-			byte[] messageBytes = encoding.GetBytes(message);
+			byte[] messageBytes = encoding.GetBytes(stringtoencrypt);
 			byte[] hashmessage = hmacmd5.ComputeHash(messageBytes);
-			string hashValue = null;
-			hashValue = ByteToString(hashmessage);
-			return hashValue;
+			return ByteToString(hashmessage);
 		}
 
 		public static string ByteToString(byte[] buff)

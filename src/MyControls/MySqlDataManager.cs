@@ -68,9 +68,7 @@ namespace MyControls
 		#region getdata
 		public object GetData<TData>()
 		{
-			object _result = null;
-			_result = GetData<TData>(-1);
-			return _result;
+			return GetData<TData>(-1);
 		}
 
 		private object GetData<TData>(int Index)
@@ -233,8 +231,6 @@ namespace MyControls
 
 		public object ExecuteScalar()
 		{
-			object result = null;
-
 			DbServiceData dbservicedata = new DbServiceData();
 			dbservicedata.actionname = "ExecuteScalar";
 
@@ -242,8 +238,7 @@ namespace MyControls
 
 			object _dbobject = SerializeManager.DeSerialize(_responsestring, false);
 			JsonResponseData responsedata = new JsonResponseData(_dbobject);
-			result = responsedata.data;
-			return result;
+			return responsedata.data;
 		}
 
 		public void ExecuteNonQuery()
@@ -459,8 +454,7 @@ namespace MyControls
 
 		private string GetDeleteCommandText(string tableName, MyDbParameterCollectionn InnerParameters)
 		{
-			MyDbParameter keyparameter = null;
-			keyparameter = dataparams.GetDbPrimaryKeyParameter();
+			MyDbParameter keyparameter = dataparams.GetDbPrimaryKeyParameter();
 
 			if (StringHelper.IsNull(keyparameter))
 			{
@@ -479,11 +473,8 @@ namespace MyControls
 			if (StringHelper.NullOrEmpty(TableName)) return null;
 			if (StringHelper.NullOrEmpty(ColumnName)) return null;
 
-			object result = null;
 			CommandText = string.Format("SELECT DISTINCT TOP 1 {0} FROM {1} ORDER BY {0}", ColumnName, TableName);
-
-			result = ExecuteScalar();
-			return result;
+			return ExecuteScalar();
 		}
 		#endregion
 
@@ -493,11 +484,9 @@ namespace MyControls
 		{
 			if (StringHelper.NullOrEmpty(TableName)) return null;
 			if (StringHelper.NullOrEmpty(ColumnName)) return null;
-			object result = null;
 
 			CommandText = string.Format("SELECT DISTINCT TOP 1 {0} FROM {1} ORDER BY {0} DESC", ColumnName, TableName);
-			result = ExecuteScalar();
-			return result;
+			return ExecuteScalar();
 		}
 		#endregion
 	}
